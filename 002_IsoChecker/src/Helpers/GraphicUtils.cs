@@ -1,0 +1,229 @@
+using System;
+using IsoChecker.Template;
+using SkiaSharp;
+using SkiaSharp.Views.Forms;
+
+namespace IsoChecker.Helpers
+{
+    public static class GraphicUtils
+    {
+        public static SKCanvas GetGraphic(SKCanvas canvas, SKCanvasView canvasview, Pair leftPair, Pair rightPair, int width)
+        {
+            //размер холста
+            var canvasWidth = canvasview.Width;
+            var canvasHeight = canvasview.Height;
+
+            // Drawing units are canvasview sizes; scaling by width/canvasWidth maps them onto the
+            // pixel surface, so every coordinate below is in view units, not pixels.
+            var scale = (float)(width / canvasWidth);
+            canvas.Scale(scale);
+            // -999 marks an edge not yet placed; an edge pinned by the largest-value branches
+            // below keeps its value and skips the proportional placement.
+            var top = -999f;
+            var bottom = -999f;
+            var topRight = -999f;
+            var bottomRight = -999f;
+            //заливаем фон
+            canvas.Clear(SKColor.Parse("#E2DCD0"));
+
+            //ширина самого большого окна
+            decimal maxWidth = 0;
+
+            // смотрим какие окна наибольшие для левой и правой сторон
+            if (IsoUtils.IsMaximum(leftPair.minVal, leftPair.maxVal, rightPair.minVal, rightPair.maxVal))
+            {
+                // Each branch whose IsMaximum test passes overwrites maxWidth, so with several
+                // passing branches the last one wins.
+                maxWidth = leftPair.minVal;
+                // The extreme value is pinned to a canvas edge: negative goes to the bottom
+                // (canvasHeight), otherwise to the top (0).
+                top = leftPair.minVal < 0 ? (float)canvasHeight : 0;
+            }
+
+            if (IsoUtils.IsMaximum(leftPair.maxVal, leftPair.minVal, rightPair.minVal, rightPair.maxVal))
+            {
+                maxWidth = leftPair.maxVal;
+                bottom = leftPair.maxVal < 0 ? (float)canvasHeight : 0;
+            }
+
+            if (IsoUtils.IsMaximum(rightPair.minVal, leftPair.maxVal, leftPair.minVal, rightPair.maxVal))
+            {
+                maxWidth = rightPair.minVal;
+                topRight = rightPair.minVal < 0 ? (float)canvasHeight : 0;
+            }
+
+            if (IsoUtils.IsMaximum(rightPair.maxVal, leftPair.maxVal, leftPair.minVal, rightPair.minVal))
+            {
+                maxWidth = rightPair.maxVal;
+                bottomRight = rightPair.maxVal < 0 ? (float)canvasHeight : 0;
+            }
+            // Only the magnitude is used as the scale; a largest deviation of -25 gives maxWidth
+            // 25.
+            maxWidth = Math.Abs(maxWidth);
+
+            //если значение вообще не заполнено - надо установить 0 позиции 
+            if (top == -999) top = IsoUtils.GetDisplayValue(leftPair.minVal, maxWidth, canvasview.Height / 2);
+            if (bottom == -999) bottom = IsoUtils.GetDisplayValue(leftPair.maxVal, maxWidth, canvasview.Height / 2);
+            if (topRight == -999) topRight = IsoUtils.GetDisplayValue(rightPair.minVal, maxWidth, canvasview.Height / 2);
+            if (bottomRight == -999) bottomRight = IsoUtils.GetDisplayValue(rightPair.maxVal, maxWidth, canvasview.Height / 2);
+
+            //рамочка для левой стороны
+            var rectFrame = SKRect.Create(55, bottom, 30, top - bottom);
+
+            //градиент
+          
+            var color = new SKColor[]
+                {
+                   new SKColor(255,255,255),new SKColor(85, 27,140),new SKColor(255,255,255),new SKColor(85, 27,140),
+                   new SKColor(255,255,255),new SKColor(85, 27,140),new SKColor(255,255,255),new SKColor(85, 27,140),
+                   new SKColor(255,255,255),new SKColor(85, 27,140),new SKColor(255,255,255),new SKColor(85, 27,140),
+                   new SKColor(255,255,255),new SKColor(85, 27,140),new SKColor(255,255,255),new SKColor(85, 27,140),
+                   new SKColor(255,255,255),new SKColor(85, 27,140),new SKColor(255,255,255),new SKColor(85, 27,140),
+                   new SKColor(255,255,255),new SKColor(85, 27,140),new SKColor(255,255,255),new SKColor(85, 27,140),
+                };
+
+            // The repeating stripe colours are combined with noise in CreateCompose to give the
+            // patterned fill of the left zone.
+            SKShader shaderOption1 = SKShader.CreateLinearGradient(new SKPoint(128, 128), new SKPoint(150, 150), color, null, SKShaderTileMode.Repeat);
+
+            // generate the Perlin noise
+            SKShader shaderOption2 = SKShader.CreatePerlinNoiseTurbulence(0, 0, 4, 0);
+
+            // create a composite shader of both options
+            SKShader shaderOption3 = SKShader.CreateCompose(shaderOption1, shaderOption2);
+
+            // create a new "paint" for the shader
+            SKPaint paintOption3 = new SKPaint
+            {
+                Shader = shaderOption3
+            };
+
+            var colorRight = new SKColor[]
+                {
+                   new SKColor(255,255,255),new SKColor(33,119,170),new SKColor(255,255,255),new SKColor(33,119,170),
+                   new SKColor(255,255,255),new SKColor(33,119,170),new SKColor(255,255,255),new SKColor(33,119,170),
+                   new SKColor(255,255,255),new SKColor(33,119,170),new SKColor(255,255,255),new SKColor(33,119,170),
+                   new SKColor(255,255,255),new SKColor(33,119,170),new SKColor(255,255,255),new SKColor(33,119,170),
+                   new SKColor(255,255,255),new SKColor(33,119,170),new SKColor(255,255,255),new SKColor(33,119,170),
+                   new SKColor(255,255,255),new SKColor(33,119,170),new SKColor(255,255,255),new SKColor(33,119,170),
+                };
+            // The gradient points are swapped relative to the left zone, so the right stripes
+            // slant the other way.
+            SKShader shaderOption4 = SKShader.CreateLinearGradient(new SKPoint(150, 150), new SKPoint(128, 128), colorRight, null, SKShaderTileMode.Repeat);
+            SKShader shaderOption5 = SKShader.CreateCompose(shaderOption4, shaderOption2);
+            SKPaint paintOption4 = new SKPaint
+            {
+                Shader = shaderOption5
+            };
+
+            //рамочка для правой стороны
+            var rectFrameRight = SKRect.Create(95,bottomRight, 30, topRight - bottomRight);
+
+            //настройка кисточки
+            var paint = new SKPaint()
+            {
+                Style = SKPaintStyle.Fill,
+                Color = SKColors.Black,
+            };
+
+            var paintBrush = new SKPaint()
+            {
+                Style = SKPaintStyle.Stroke,
+                Color = SKColors.Black,
+                StrokeWidth = 1
+            };
+
+            //геометрические фигуры
+            var middle = (float)canvasview.Height / 2;
+            // Horizontal zero line from x=25 to the right edge at mid height.
+            var one = new SKPoint(25, middle);
+            var two = new SKPoint((float)canvasview.Width, middle);
+
+            // Vertical axis at x=25 over the full view height.
+            var oneO = new SKPoint(25, 0);
+            var twoO = new SKPoint(25, middle * 2);
+
+            //рисуем рамочки 
+            canvas.DrawRect(rectFrame, paintOption3);
+            //разметка между правыми и левыми значениями
+            canvas.DrawLine(one, two, paintBrush);
+            //верт. разметка по центру для координат
+            canvas.DrawLine(oneO, twoO, paintBrush);
+            //0 по краям
+            canvas.DrawText("0", new SKPoint() { X = one.X + 2, Y = two.Y - 3 }, paint);
+   
+
+            // The right zone is drawn after the zero line and axis, so it covers them where they
+            // overlap.
+            canvas.DrawRect(rectFrameRight, paintOption4);
+
+            //лево начало
+            //верх и низ меток
+            var leftOne = new SKPoint((float)15, (float)middle - 15);
+            // A short tick 30 units tall centred on the zero line at x=15, which the arrowheads
+            // below cap.
+            var leftTwo = new SKPoint((float)15, (float)middle + 15);
+            //черточки - метки
+            canvas.DrawLine(leftOne, leftTwo, paintBrush);
+
+            //значения слева
+            canvas.DrawText(leftPair.minVal.ToString(),
+                new SKPoint() { X = 36, Y = top + 10 > canvasview.Height ? top - 10 : top + 10 }, paint);
+
+            // Labels sit 10 units below their edge, or 10 above when that would run past the
+            // bottom of the view.
+            canvas.DrawText(leftPair.maxVal.ToString(),
+                new SKPoint() { X = 36, Y = bottom + 10 > canvasview.Height ? bottom - 10 : bottom + 10 }, paint);
+
+            //значения справа
+            canvas.DrawText(rightPair.minVal.ToString(),
+                new SKPoint() { X = 130, Y = topRight + 10 > canvasview.Height ? topRight - 10 : topRight + 10 }, paint);
+
+            // Right labels at x=130 stay clear of the right bar, which spans 95 to 125.
+            canvas.DrawText(rightPair.maxVal.ToString(),
+                new SKPoint() { X = 130, Y = bottomRight + 10 > canvasview.Height ? bottomRight - 10 : bottomRight + 10 }, paint);
+
+
+            //рисуем стрелки
+            var path = new SKPath();
+            // Upward arrowhead: apex 18 units above the zero line, base 15 above and 6 wide.
+            path.MoveTo(15, (float)middle - 18);
+            path.LineTo(18, (float)(canvasview.Height / 2) - 15);
+            path.LineTo(12, (float)(canvasview.Height / 2) - 15);
+            path.LineTo(15, (float)(canvasview.Height / 2) - 18);
+            path.Close();
+
+           
+            var pathDown = new SKPath();
+            // Downward arrowhead mirrored below the zero line; both are outlined because
+            // paintBrush strokes.
+            pathDown.MoveTo(15, (float)(canvasview.Height / 2) + 18);
+            pathDown.LineTo(18, (float)(canvasview.Height / 2) + 15);
+            pathDown.LineTo(12, (float)(canvasview.Height / 2) + 15);
+            pathDown.LineTo(15, (float)(canvasview.Height / 2) + 18);
+            pathDown.Close();
+
+            canvas.DrawPath(pathDown, paintBrush);
+            canvas.DrawPath(path, paintBrush);
+
+            // Rotating 270 degrees about the view centre makes the unit caption read vertically;
+            // this stays in effect on the returned canvas.
+            canvas.RotateDegrees(270, (float)canvasview.Width / 2, middle);
+
+            // After rotation the negative y offset moves the caption sideways, and a wider view
+            // takes a larger offset of -120 instead of -15.
+            if (canvasview.Width > 200)
+            {
+                canvas.DrawText("μm", (float)canvasview.Width / 2 - 6, -120, paint);
+            }
+
+            else
+            {
+                canvas.DrawText("μm", (float)canvasview.Width / 2 - 5, -15, paint);
+            }
+
+            // The canvas is returned with its scale and rotation still applied.
+            return canvas;
+        }
+    }
+}

@@ -1,0 +1,376 @@
+using IsoChecker.Helpers;
+using IsoChecker.Translations;
+using Microsoft.AppCenter.Crashes;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using IsoResources = IsoChecker.Translations.IsoResources;
+
+namespace IsoChecker
+{
+	public partial class MainPage : ContentPage
+	{
+		private decimal defaultValueDecimal = 0m;
+		private decimal convertedValueDecimal = 0m;
+		private string letterPickerLeftString = string.Empty;
+		private string numberPickerLeftString = string.Empty;
+		private string letterPickerRightString = string.Empty;
+		private string numberPickerRightString = string.Empty;
+		private Pair leftPair;
+		private Pair rightPair;
+
+		public Color BlueColor = Color.FromHex("#88ABFF");
+
+		public MainPage()
+		{
+			InitializeComponent();
+			scrollView.BackgroundColor = Color.FromHex("#E2DCD0");
+			Title = "IsoChecker";
+			IsoUtils.InitializeValues();
+			refresh();
+		}
+
+		private void refresh()
+		{
+			basicSize.Text = IsoUtils.NominalSize;
+			letterPickerLeft.SelectedItem = IsoUtils.PickerLeftLetter;
+			letterPickerRight.SelectedItem = IsoUtils.PickerRightLetter;
+			numberPickerLeft.SelectedItem = IsoUtils.PickerLeftNumeric;
+			numberPickerRight.SelectedItem = IsoUtils.PickerRightNumeric;
+			fillPicker(numberPickerRight, IsoUtils.GetSizes(letterPickerRightString), numberPickerRightString);
+			fillPicker(numberPickerLeft, IsoUtils.GetSizes(letterPickerLeftString), numberPickerLeftString);
+		}
+
+		void Entry_TextChanged(object sender, TextChangedEventArgs e)
+		{
+			// An empty entry or exactly "0" is ignored, so the previous size and results stay as
+			// they were. If TryParse fails, defaultValueDecimal becomes 0.
+			if (!string.IsNullOrEmpty(basicSize.Text) && basicSize.Text != "0")
+			{
+				IsoUtils.NominalSize = basicSize.Text;
+				decimal.TryParse(basicSize.Text, out defaultValueDecimal);
+				// Converts mm to μm, so 20 mm becomes 20000.
+				convertedValueDecimal = defaultValueDecimal * 1000;
+				recalculate();
+			}
+		}
+
+		public void Picker1SelectedIndexChanged(object sender, EventArgs e)
+		{
+
+			letterPickerLeftString = letterPickerLeft.Items[letterPickerLeft.SelectedIndex];
+			IsoUtils.PickerLeftLetter = letterPickerLeftString;
+			fillPicker(numberPickerLeft, IsoUtils.GetSizes(letterPickerLeftString), numberPickerLeftString);
+		}
+
+		private void fillPicker(Picker picker, List<string> list, string selectedItem)
+		{
+			picker.Items.Clear();
+			foreach (string item in list)
+			{
+				picker.Items.Add(item);
+			}
+			// The previous grade is re-selected only if the new letter offers it. Otherwise the
+			// picker is left without a selection.
+			if (list.Contains(selectedItem))
+			{
+				picker.SelectedItem = selectedItem;
+			}
+		}
+
+		private void showMessage(string message, bool basicAlso = false, bool error = false)
+		{
+			if (basicAlso)
+			{
+				basicSize.BackgroundColor = Color.FromHex("#FE5F55");
+			}
+			Message.Text = message;
+			Message.HorizontalTextAlignment = TextAlignment.Center;
+			MessageGrid.IsVisible = true;
+			MessageGrid.BackgroundColor = error ? Color.FromHex("#FE5F55") : Color.FromHex("#88ABFF");
+		}
+
+		private void hideMessage()
+		{
+			if (MessageGrid.IsVisible)
+			{
+				MessageGrid.BackgroundColor = Color.Default;
+				basicSize.BackgroundColor = Color.Default;
+				Message.Text = string.Empty;
+				MessageGrid.IsVisible = false;
+				Message.HorizontalTextAlignment = TextAlignment.Center;
+			}
+		}
+
+		public void Picker2SelectedIndexChanged(object sender, EventArgs e)
+		{
+			// This also fires while fillPicker clears the items, so an empty list is skipped.
+			if (numberPickerLeft.Items != null && numberPickerLeft.Items.Count > 0)
+			{
+				numberPickerLeftString = numberPickerLeft.Items[numberPickerLeft.SelectedIndex];
+				IsoUtils.PickerLeftNumeric = numberPickerLeftString;
+				recalculate();
+			}
+		}
+
+		public void Picker3SelectedIndexChanged(object sender, EventArgs e)
+		{
+			letterPickerRightString = letterPickerRight.Items[letterPickerRight.SelectedIndex];
+			IsoUtils.PickerRightLetter = letterPickerRightString;
+			fillPicker(numberPickerRight, IsoUtils.GetSizes(letterPickerRightString), numberPickerRightString);
+		}
+
+		public void Picker4SelectedIndexChanged(object sender, EventArgs e)
+		{
+			if (numberPickerRight.Items != null && numberPickerRight.Items.Count > 0)
+			{
+				numberPickerRightString = numberPickerRight.Items[numberPickerRight.SelectedIndex];
+				IsoUtils.PickerRightNumeric = numberPickerRightString;
+				recalculate();
+			}
+		}
+
+		private void recalculate()
+		{
+			leftPair = IsoUtils.GetValuePair(letterPickerLeftString, numberPickerLeftString, defaultValueDecimal);
+			// A null pair with complete input means the size or class is outside the tables. The
+			// error message replaces the results, and the red message grid then stops displayData
+			// from running.
+			if (leftPair == null && !string.IsNullOrEmpty(letterPickerLeftString) && !string.IsNullOrEmpty(numberPickerLeftString) && defaultValueDecimal != decimal.Zero)
+			{
+				showMessage(IsoUtils.CheckValues(defaultValueDecimal, letterPickerLeftString, numberPickerLeftString), true, true);
+				ValuesGrid.IsVisible = false;
+				ResultsGrid.IsVisible = false;
+			}
+			else
+			{
+				hideMessage();
+			}
+			rightPair = IsoUtils.GetValuePair(letterPickerRightString, numberPickerRightString, defaultValueDecimal);
+			if (rightPair == null && !string.IsNullOrEmpty(letterPickerRightString) && !string.IsNullOrEmpty(numberPickerRightString) && defaultValueDecimal != decimal.Zero)
+			{
+				// The left side's error message is kept if one is already shown, so only one error
+				// appears at a time.
+				if (!MessageGrid.IsVisible)
+				{
+					showMessage(IsoUtils.CheckValues(defaultValueDecimal, letterPickerRightString, numberPickerRightString), true, true);
+					ValuesGrid.IsVisible = false;
+					ResultsGrid.IsVisible = false;
+				}
+			}
+			else if (Message.Text != null && !Message.Text.Contains(IsoResources.Incorrect))
+			{
+				hideMessage();
+			}
+			// Results are drawn only when no message is visible. displayData shows the fit message
+			// itself afterwards.
+			if (!MessageGrid.IsVisible)
+			{
+				displayData();
+			}
+		}
+
+		private void displayData()
+		{
+			clearDisplayData();
+			decimal minClareance = 0;
+			decimal maxInterference = 0;
+			if (leftPair != null && rightPair != null)
+			{
+				// Pair deviations are in μm, so dividing by 1000 gives mm. Adding the nominal size
+				// gives the limit sizes.
+				EsIn.Text = formatString(leftPair.maxVal / 1000, "mm");
+				EiIn.Text = formatString(leftPair.minVal / 1000, "mm");
+				UpIn.Text = formatString(leftPair.maxVal / 1000 + defaultValueDecimal, "mm");
+				LoIn.Text = formatString(leftPair.minVal / 1000 + defaultValueDecimal, "mm");
+				EsOut.Text = formatString(rightPair.maxVal / 1000, "mm");
+				EiOut.Text = formatString(rightPair.minVal / 1000, "mm");
+				UpOut.Text = formatString(rightPair.maxVal / 1000 + defaultValueDecimal, "mm");
+				LoOut.Text = formatString(rightPair.minVal / 1000 + defaultValueDecimal, "mm");
+				if (!string.IsNullOrEmpty(UpIn.Text) && !string.IsNullOrEmpty(LoOut.Text))
+				{
+					// Hole upper deviation minus shaft lower deviation, in μm. For example, H7
+					// against g6 at 20 mm gives 21 - (-20) = 41 μm, which is positive and so means
+					// clearance.
+					minClareance = leftPair.maxVal - rightPair.minVal;
+					Max.Text = formatString(minClareance, "μm");
+				}
+				if (!string.IsNullOrEmpty(LoIn.Text) && !string.IsNullOrEmpty(UpOut.Text))
+				{
+					// Hole lower deviation minus shaft upper deviation, in μm. For H7/g6 at 20 mm
+					// this is 0 - (-7) = 7 μm. A negative value means the parts overlap.
+					maxInterference = leftPair.minVal - rightPair.maxVal;
+					Min.Text = formatString(maxInterference, "μm");
+				}
+				if (!string.IsNullOrEmpty(Min.Text) && !string.IsNullOrEmpty(Max.Text))
+				{
+					Equal.IsVisible = false;
+					// When both extremes are negative the fit is pure interference, and the larger
+					// magnitude is the maximum interference. That is why the labels swap depending
+					// on which absolute value wins.
+					if (minClareance < 0 && maxInterference < 0)
+					{
+						if (Math.Abs(minClareance) > Math.Abs(maxInterference))
+						{
+							MaxClear.Text = IsoResources.MaxInterference;
+							MinClear.Text = IsoResources.MinInterference;
+						}
+						else
+						{
+							MaxClear.Text = IsoResources.MinInterference;
+							MinClear.Text = IsoResources.MaxInterference;
+						}
+					}
+					else if (minClareance >= 0 && maxInterference < 0)
+					{
+						MaxClear.Text = IsoResources.MaxClearance;
+						MinClear.Text = IsoResources.MaxInterference;
+						Equal.IsVisible = true;
+					}
+					else
+					{
+						MaxClear.Text = minClareance >= 0 ? IsoResources.MaxClearance : IsoResources.MaxInterference;
+						MinClear.Text = maxInterference >= 0 ? IsoResources.MinClareance : IsoResources.MinInterference;
+					}
+
+					// With both extremes negative the allowance is taken as a magnitude so it
+					// shows as positive. Otherwise the signed difference is shown, which is
+					// already positive when clearance exceeds interference.
+					if (minClareance < 0 && maxInterference < 0)
+					{
+						Allow.Text = formatString(Math.Abs(minClareance - maxInterference), "μm");
+					}
+					else
+					{
+						Allow.Text = formatString(minClareance - maxInterference, "μm");
+					}
+				}
+				canvasview.InvalidateSurface();
+				ValuesGrid.IsVisible = true;
+				string type = string.Empty;
+				string forWhat = string.Empty;
+				string isPreferable = string.Empty;
+				// The fit type is decided from the label texts set above, not from the numbers.
+				// Changing the translated MaxClearance, MinInterference and similar strings, or
+				// the Clear and Inter fragments, changes the classification.
+				if ((MinClear.Text.Contains(IsoResources.Clear) && MaxClear.Text.Contains(IsoResources.Clear)) ||
+					(MinClear.Text.EndsWith(IsoResources.Clear + ":") && MaxClear.Text.EndsWith(IsoResources.Clear + ":")))
+				{
+					type = IsoResources.Clearance;
+				}
+				else if ((MinClear.Text.Contains(IsoResources.Inter) && MaxClear.Text.Contains(IsoResources.Inter)) ||
+					(MinClear.Text.EndsWith(IsoResources.Inter + ":") && MaxClear.Text.EndsWith(IsoResources.Inter + ":")))
+				{
+					type = IsoResources.Interference;
+				}
+				else
+				{
+					type = IsoResources.Transition;
+				}
+
+				// The hole-basis system needs hole H and the shaft-basis system needs shaft h.
+				// When both are present the result is "both". When neither is present forWhat
+				// stays empty and the combination is reported as non-ISO.
+				if (letterPickerLeftString == "H")
+				{
+					if (letterPickerRightString == "h")
+					{
+						forWhat = "both";
+					}
+					else
+					{
+						forWhat = IsoResources.Hole;
+					}
+				}
+				else if (letterPickerRightString == "h")
+				{
+					forWhat = IsoResources.Shaft;
+				}
+
+				// Grades outside 5 to 11 are reported as not a standard fit. int.Parse throws if
+				// either number picker string is empty or non-numeric.
+				if (int.Parse(numberPickerLeftString) < 5 || int.Parse(numberPickerLeftString) > 11 ||
+					int.Parse(numberPickerRightString) < 5 || int.Parse(numberPickerRightString) > 11)
+				{
+					showMessage(IsoResources.NotIsoFit, error: true);
+				}
+				else if (string.IsNullOrEmpty(forWhat))
+				{
+					showMessage(IsoResources.NotIsoFit, error: true);
+				}
+				else if (forWhat == "both")
+				{
+					isPreferable = checkIsPreferable() ? IsoResources.PreferableIso : string.Empty;
+					showMessage(string.Format(IsoResources.Egal, isPreferable));
+				}
+				else
+				{
+					isPreferable = checkIsPreferable() ? IsoResources.PreferableIso : string.Empty;
+					showMessage(string.Format(IsoResources.Returns, type, forWhat, isPreferable));
+				}
+				ResultsGrid.IsVisible = true;
+			}
+			else
+			{
+				ValuesGrid.IsVisible = false;
+				MessageGrid.IsVisible = false;
+				ResultsGrid.IsVisible = false;
+			}
+		}
+
+		private bool checkIsPreferable()
+		{
+			// PreferableIso maps a hole class such as "H7" to the shaft classes that form a
+			// preferred fit with it. The comparison ignores case, so "H7" and "h7" would match the
+			// same key.
+			var dataByFirstElement = IsoUtils.PreferableIso.Where(i => i.Key.Equals(letterPickerLeftString + numberPickerLeftString, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
+			if (dataByFirstElement.Key != null && dataByFirstElement.Value != null && dataByFirstElement.Value.Count > 0)
+			{
+				if (dataByFirstElement.Value.Any(l => l.Equals(letterPickerRightString + numberPickerRightString, StringComparison.InvariantCultureIgnoreCase)))
+				{
+					return true;
+				}
+			}
+
+			return false;
+		}
+
+		private void clearDisplayData()
+		{
+			EsOut.Text = string.Empty;
+			EsIn.Text = string.Empty;
+			EiIn.Text = string.Empty;
+			EiOut.Text = string.Empty;
+			LoIn.Text = string.Empty;
+			LoOut.Text = string.Empty;
+			MaxClear.Text = string.Empty;
+			MinClear.Text = string.Empty;
+			Message.Text = string.Empty;
+		}
+
+		void OnPaintSchematic(object sender, SkiaSharp.Views.Forms.SKPaintSurfaceEventArgs e)
+		{
+			// Errors while drawing are reported to App Center instead of crashing the paint
+			// callback.
+			try
+			{
+				if (leftPair != null && rightPair != null)
+				{
+					var surface = e.Surface.Canvas;
+					surface = GraphicUtils.GetGraphic(surface, canvasview, leftPair, rightPair, e.Info.Width);
+				}
+			}
+			catch (Exception ex)
+			{
+				Crashes.TrackError(ex);
+			}
+		}
+
+		private string formatString(decimal valueToFormat, string unit)
+		{
+			return string.Format("{0} {1}", valueToFormat.ToString(), unit);
+		}
+	}
+}

@@ -1,0 +1,25 @@
+namespace IsoChecker
+{
+    /// <summary>
+    /// One row of a tolerance table: a nominal size range and the deviation limits that apply
+    /// within it.
+    /// </summary>
+    public class Pair
+    {
+        public decimal minSize { get; set; }
+
+        public decimal maxSize { get; set; }
+
+        public decimal minVal { get; set; }
+
+        public decimal maxVal { get; set; }
+
+        public Pair(decimal minimSize, decimal maximumSize)
+        {
+            this.minSize = minimSize;
+            this.maxSize = maximumSize;
+        }
+
+        public Pair() { }
+    }
+}
