@@ -9,7 +9,6 @@ using Xamarin.Forms.Xaml;
 
 namespace IsoChecker
 {
-    [XamlFilePath("App.xaml")]
     public partial class App : Application
     {
         private static RootPage RootPage;

@@ -1,5 +1,4 @@
 using System;
-using IsoChecker.Template;
 using SkiaSharp;
 using SkiaSharp.Views.Forms;
 
