@@ -93,7 +93,7 @@ namespace IsoChecker.Tests
             Assert.Contains("Nennmaß eingeben (mm)\nEntry basicSize: 20\nBohrung\nPicker letterPickerLeft: H\n", german);
             Assert.Contains("Picker numberPickerRight: 6\nSpielpassung im System Einheits-Bohrung.", german);
             Assert.Contains("Oberes Abmaß\n0,021 mm\n", german);
-            Assert.EndsWith(H7g6, Run("EnButton="));
+            Assert.EndsWith(H7g6, Run("DeButton=", "EnButton="));
         }
 
         [Theory]
