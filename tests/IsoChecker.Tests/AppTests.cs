@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using IsoChecker.Droid;
-using Microsoft.AppCenter;
 using SkiaSharp;
 using Xamarin.Forms;
 using Xunit;
@@ -47,7 +46,6 @@ namespace IsoChecker.Tests
             Assert.StartsWith("[Menu]\nButton RoButton: Română\nButton EnButton: English\nButton DeButton: Deutsch\n" +
                 "Button FrButton: Français\nButton PlButton: Polski\n[IsoChecker]\nIntroduce Nominal Size (mm)\nEntry basicSize: ", screen);
             Assert.Contains("Picker numberPickerRight: ", screen);
-            Assert.True(AppCenter.Configured);
         }
 
         [Fact]
