@@ -63,6 +63,12 @@ namespace IsoChecker
 			letterPickerLeftString = letterPickerLeft.Items[letterPickerLeft.SelectedIndex];
 			IsoUtils.PickerLeftLetter = letterPickerLeftString;
 			fillPicker(numberPickerLeft, IsoUtils.GetSizes(letterPickerLeftString), numberPickerLeftString);
+			// A letter without the previous grade leaves no grade selected, so the old results go.
+			if (numberPickerLeft.SelectedIndex < 0)
+			{
+				numberPickerLeftString = string.Empty;
+				recalculate();
+			}
 		}
 
 		private void fillPicker(Picker picker, List<string> list, string selectedItem)
@@ -120,6 +126,12 @@ namespace IsoChecker
 			letterPickerRightString = letterPickerRight.Items[letterPickerRight.SelectedIndex];
 			IsoUtils.PickerRightLetter = letterPickerRightString;
 			fillPicker(numberPickerRight, IsoUtils.GetSizes(letterPickerRightString), numberPickerRightString);
+			// A letter without the previous grade leaves no grade selected, so the old results go.
+			if (numberPickerRight.SelectedIndex < 0)
+			{
+				numberPickerRightString = string.Empty;
+				recalculate();
+			}
 		}
 
 		public void Picker4SelectedIndexChanged(object sender, EventArgs e)

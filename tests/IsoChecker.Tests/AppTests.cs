@@ -62,6 +62,7 @@ namespace IsoChecker.Tests
             Assert.Equal("10", Picker("numberPickerLeft").SelectedItem);
             Run("letterPickerLeft=H", "numberPickerLeft=11", "letterPickerLeft=D");
             Assert.Null(Picker("numberPickerLeft").SelectedItem);
+            Assert.EndsWith("Picker numberPickerRight: 6\n", Fit("H", "7", "g", "6", "letterPickerLeft=D"));
         }
 
         [Fact]

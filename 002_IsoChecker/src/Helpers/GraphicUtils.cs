@@ -221,6 +221,10 @@ namespace IsoChecker.Helpers
                 canvas.DrawText("μm", (float)canvasview.Width / 2 - 5, -15, paint);
             }
 
+            // The shaders, paints and paths hold native memory, so they are released once drawn.
+            foreach (var drawn in new IDisposable[] { shaderOption1, shaderOption2, shaderOption3, shaderOption4, shaderOption5, paintOption3, paintOption4, paint, paintBrush, path, pathDown })
+                drawn.Dispose();
+
             // The canvas is returned with its scale and rotation still applied.
             return canvas;
         }
