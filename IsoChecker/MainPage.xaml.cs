@@ -6,14 +6,12 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using IsoResources = IsoChecker.Translations.IsoResources;
 
 namespace IsoChecker
 {
 	public partial class MainPage : ContentPage
 	{
-		private decimal defaultValueDecimal = 0m;
-		private decimal convertedValueDecimal = 0m;
+		private decimal nominalSizeDecimal = 0m;
 		private string letterPickerLeftString = string.Empty;
 		private string numberPickerLeftString = string.Empty;
 		private string letterPickerRightString = string.Empty;
@@ -46,18 +44,16 @@ namespace IsoChecker
 		void Entry_TextChanged(object sender, TextChangedEventArgs e)
 		{
 			// An empty entry or exactly "0" is ignored, so the previous size and results stay as
-			// they were. If TryParse fails, defaultValueDecimal becomes 0.
+			// they were. If TryParse fails, nominalSizeDecimal becomes 0.
 			if (!string.IsNullOrEmpty(basicSize.Text) && basicSize.Text != "0")
 			{
 				IsoUtils.NominalSize = basicSize.Text;
-				decimal.TryParse(basicSize.Text, out defaultValueDecimal);
-				// Converts mm to μm, so 20 mm becomes 20000.
-				convertedValueDecimal = defaultValueDecimal * 1000;
+				decimal.TryParse(basicSize.Text, out nominalSizeDecimal);
 				recalculate();
 			}
 		}
 
-		public void Picker1SelectedIndexChanged(object sender, EventArgs e)
+		public void LetterPickerLeftSelectedIndexChanged(object sender, EventArgs e)
 		{
 
 			letterPickerLeftString = letterPickerLeft.Items[letterPickerLeft.SelectedIndex];
@@ -110,7 +106,7 @@ namespace IsoChecker
 			}
 		}
 
-		public void Picker2SelectedIndexChanged(object sender, EventArgs e)
+		public void NumberPickerLeftSelectedIndexChanged(object sender, EventArgs e)
 		{
 			// This also fires while fillPicker clears the items, so an empty list is skipped.
 			if (numberPickerLeft.Items != null && numberPickerLeft.Items.Count > 0)
@@ -121,7 +117,7 @@ namespace IsoChecker
 			}
 		}
 
-		public void Picker3SelectedIndexChanged(object sender, EventArgs e)
+		public void LetterPickerRightSelectedIndexChanged(object sender, EventArgs e)
 		{
 			letterPickerRightString = letterPickerRight.Items[letterPickerRight.SelectedIndex];
 			IsoUtils.PickerRightLetter = letterPickerRightString;
@@ -134,7 +130,7 @@ namespace IsoChecker
 			}
 		}
 
-		public void Picker4SelectedIndexChanged(object sender, EventArgs e)
+		public void NumberPickerRightSelectedIndexChanged(object sender, EventArgs e)
 		{
 			if (numberPickerRight.Items != null && numberPickerRight.Items.Count > 0)
 			{
@@ -146,13 +142,13 @@ namespace IsoChecker
 
 		private void recalculate()
 		{
-			leftPair = IsoUtils.GetValuePair(letterPickerLeftString, numberPickerLeftString, defaultValueDecimal);
+			leftPair = IsoUtils.GetValuePair(letterPickerLeftString, numberPickerLeftString, nominalSizeDecimal);
 			// A null pair with complete input means the size or class is outside the tables. The
 			// error message replaces the results, and the red message grid then stops displayData
 			// from running.
-			if (leftPair == null && !string.IsNullOrEmpty(letterPickerLeftString) && !string.IsNullOrEmpty(numberPickerLeftString) && defaultValueDecimal != decimal.Zero)
+			if (leftPair == null && !string.IsNullOrEmpty(letterPickerLeftString) && !string.IsNullOrEmpty(numberPickerLeftString) && nominalSizeDecimal != decimal.Zero)
 			{
-				showMessage(IsoUtils.CheckValues(defaultValueDecimal, letterPickerLeftString, numberPickerLeftString), true, true);
+				showMessage(IsoUtils.CheckValues(nominalSizeDecimal, letterPickerLeftString, numberPickerLeftString), true, true);
 				ValuesGrid.IsVisible = false;
 				ResultsGrid.IsVisible = false;
 			}
@@ -160,14 +156,14 @@ namespace IsoChecker
 			{
 				hideMessage();
 			}
-			rightPair = IsoUtils.GetValuePair(letterPickerRightString, numberPickerRightString, defaultValueDecimal);
-			if (rightPair == null && !string.IsNullOrEmpty(letterPickerRightString) && !string.IsNullOrEmpty(numberPickerRightString) && defaultValueDecimal != decimal.Zero)
+			rightPair = IsoUtils.GetValuePair(letterPickerRightString, numberPickerRightString, nominalSizeDecimal);
+			if (rightPair == null && !string.IsNullOrEmpty(letterPickerRightString) && !string.IsNullOrEmpty(numberPickerRightString) && nominalSizeDecimal != decimal.Zero)
 			{
 				// The left side's error message is kept if one is already shown, so only one error
 				// appears at a time.
 				if (!MessageGrid.IsVisible)
 				{
-					showMessage(IsoUtils.CheckValues(defaultValueDecimal, letterPickerRightString, numberPickerRightString), true, true);
+					showMessage(IsoUtils.CheckValues(nominalSizeDecimal, letterPickerRightString, numberPickerRightString), true, true);
 					ValuesGrid.IsVisible = false;
 					ResultsGrid.IsVisible = false;
 				}
@@ -187,7 +183,7 @@ namespace IsoChecker
 		private void displayData()
 		{
 			clearDisplayData();
-			decimal minClareance = 0;
+			decimal maxClearance = 0;
 			decimal maxInterference = 0;
 			if (leftPair != null && rightPair != null)
 			{
@@ -195,19 +191,19 @@ namespace IsoChecker
 				// gives the limit sizes.
 				EsIn.Text = formatString(leftPair.maxVal / 1000, "mm");
 				EiIn.Text = formatString(leftPair.minVal / 1000, "mm");
-				UpIn.Text = formatString(leftPair.maxVal / 1000 + defaultValueDecimal, "mm");
-				LoIn.Text = formatString(leftPair.minVal / 1000 + defaultValueDecimal, "mm");
+				UpIn.Text = formatString(leftPair.maxVal / 1000 + nominalSizeDecimal, "mm");
+				LoIn.Text = formatString(leftPair.minVal / 1000 + nominalSizeDecimal, "mm");
 				EsOut.Text = formatString(rightPair.maxVal / 1000, "mm");
 				EiOut.Text = formatString(rightPair.minVal / 1000, "mm");
-				UpOut.Text = formatString(rightPair.maxVal / 1000 + defaultValueDecimal, "mm");
-				LoOut.Text = formatString(rightPair.minVal / 1000 + defaultValueDecimal, "mm");
+				UpOut.Text = formatString(rightPair.maxVal / 1000 + nominalSizeDecimal, "mm");
+				LoOut.Text = formatString(rightPair.minVal / 1000 + nominalSizeDecimal, "mm");
 				if (!string.IsNullOrEmpty(UpIn.Text) && !string.IsNullOrEmpty(LoOut.Text))
 				{
 					// Hole upper deviation minus shaft lower deviation, in μm. For example, H7
 					// against g6 at 20 mm gives 21 - (-20) = 41 μm, which is positive and so means
 					// clearance.
-					minClareance = leftPair.maxVal - rightPair.minVal;
-					Max.Text = formatString(minClareance, "μm");
+					maxClearance = leftPair.maxVal - rightPair.minVal;
+					Max.Text = formatString(maxClearance, "μm");
 				}
 				if (!string.IsNullOrEmpty(LoIn.Text) && !string.IsNullOrEmpty(UpOut.Text))
 				{
@@ -222,9 +218,9 @@ namespace IsoChecker
 					// When both extremes are negative the fit is pure interference, and the larger
 					// magnitude is the maximum interference. That is why the labels swap depending
 					// on which absolute value wins.
-					if (minClareance < 0 && maxInterference < 0)
+					if (maxClearance < 0 && maxInterference < 0)
 					{
-						if (Math.Abs(minClareance) > Math.Abs(maxInterference))
+						if (Math.Abs(maxClearance) > Math.Abs(maxInterference))
 						{
 							MaxClear.Text = IsoResources.MaxInterference;
 							MinClear.Text = IsoResources.MinInterference;
@@ -235,7 +231,7 @@ namespace IsoChecker
 							MinClear.Text = IsoResources.MaxInterference;
 						}
 					}
-					else if (minClareance >= 0 && maxInterference < 0)
+					else if (maxClearance >= 0 && maxInterference < 0)
 					{
 						MaxClear.Text = IsoResources.MaxClearance;
 						MinClear.Text = IsoResources.MaxInterference;
@@ -243,20 +239,20 @@ namespace IsoChecker
 					}
 					else
 					{
-						MaxClear.Text = minClareance >= 0 ? IsoResources.MaxClearance : IsoResources.MaxInterference;
+						MaxClear.Text = maxClearance >= 0 ? IsoResources.MaxClearance : IsoResources.MaxInterference;
 						MinClear.Text = maxInterference >= 0 ? IsoResources.MinClareance : IsoResources.MinInterference;
 					}
 
 					// With both extremes negative the allowance is taken as a magnitude so it
 					// shows as positive. Otherwise the signed difference is shown, which is
 					// already positive when clearance exceeds interference.
-					if (minClareance < 0 && maxInterference < 0)
+					if (maxClearance < 0 && maxInterference < 0)
 					{
-						Allow.Text = formatString(Math.Abs(minClareance - maxInterference), "μm");
+						Allow.Text = formatString(Math.Abs(maxClearance - maxInterference), "μm");
 					}
 					else
 					{
-						Allow.Text = formatString(minClareance - maxInterference, "μm");
+						Allow.Text = formatString(maxClearance - maxInterference, "μm");
 					}
 				}
 				canvasview.InvalidateSurface();
@@ -370,8 +366,7 @@ namespace IsoChecker
 			{
 				if (leftPair != null && rightPair != null)
 				{
-					var surface = e.Surface.Canvas;
-					surface = GraphicUtils.GetGraphic(surface, canvasview, leftPair, rightPair, e.Info.Width);
+					GraphicUtils.GetGraphic(e.Surface.Canvas, canvasview, leftPair, rightPair, e.Info.Width);
 				}
 			}
 			catch (Exception ex)

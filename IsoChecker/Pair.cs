@@ -14,9 +14,9 @@ namespace IsoChecker
 
         public decimal maxVal { get; set; }
 
-        public Pair(decimal minimSize, decimal maximumSize)
+        public Pair(decimal minimumSize, decimal maximumSize)
         {
-            this.minSize = minimSize;
+            this.minSize = minimumSize;
             this.maxSize = maximumSize;
         }
 
