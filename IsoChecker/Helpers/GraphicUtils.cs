@@ -83,18 +83,18 @@ namespace IsoChecker.Helpers
 
             // The repeating stripe colours are combined with noise in CreateCompose to give the
             // patterned fill of the left zone.
-            SKShader shaderOption1 = SKShader.CreateLinearGradient(new SKPoint(128, 128), new SKPoint(150, 150), color, null, SKShaderTileMode.Repeat);
+            SKShader stripesLeft = SKShader.CreateLinearGradient(new SKPoint(128, 128), new SKPoint(150, 150), color, null, SKShaderTileMode.Repeat);
 
             // generate the Perlin noise
-            SKShader shaderOption2 = SKShader.CreatePerlinNoiseTurbulence(0, 0, 4, 0);
+            SKShader noise = SKShader.CreatePerlinNoiseTurbulence(0, 0, 4, 0);
 
             // create a composite shader of both options
-            SKShader shaderOption3 = SKShader.CreateCompose(shaderOption1, shaderOption2);
+            SKShader fillLeft = SKShader.CreateCompose(stripesLeft, noise);
 
             // create a new "paint" for the shader
-            SKPaint paintOption3 = new SKPaint
+            SKPaint paintLeft = new SKPaint
             {
-                Shader = shaderOption3
+                Shader = fillLeft
             };
 
             var colorRight = new SKColor[]
@@ -108,11 +108,11 @@ namespace IsoChecker.Helpers
                 };
             // The gradient points are swapped relative to the left zone, so the right stripes
             // slant the other way.
-            SKShader shaderOption4 = SKShader.CreateLinearGradient(new SKPoint(150, 150), new SKPoint(128, 128), colorRight, null, SKShaderTileMode.Repeat);
-            SKShader shaderOption5 = SKShader.CreateCompose(shaderOption4, shaderOption2);
-            SKPaint paintOption4 = new SKPaint
+            SKShader stripesRight = SKShader.CreateLinearGradient(new SKPoint(150, 150), new SKPoint(128, 128), colorRight, null, SKShaderTileMode.Repeat);
+            SKShader fillRight = SKShader.CreateCompose(stripesRight, noise);
+            SKPaint paintRight = new SKPaint
             {
-                Shader = shaderOption5
+                Shader = fillRight
             };
 
             //рамочка для правой стороны
@@ -135,35 +135,35 @@ namespace IsoChecker.Helpers
             //геометрические фигуры
             var middle = (float)canvasview.Height / 2;
             // Horizontal zero line from x=25 to the right edge at mid height.
-            var one = new SKPoint(25, middle);
-            var two = new SKPoint((float)canvasview.Width, middle);
+            var zeroLineStart = new SKPoint(25, middle);
+            var zeroLineEnd = new SKPoint((float)canvasview.Width, middle);
 
             // Vertical axis at x=25 over the full view height.
-            var oneO = new SKPoint(25, 0);
-            var twoO = new SKPoint(25, middle * 2);
+            var axisTop = new SKPoint(25, 0);
+            var axisBottom = new SKPoint(25, middle * 2);
 
             //рисуем рамочки 
-            canvas.DrawRect(rectFrame, paintOption3);
+            canvas.DrawRect(rectFrame, paintLeft);
             //разметка между правыми и левыми значениями
-            canvas.DrawLine(one, two, paintBrush);
+            canvas.DrawLine(zeroLineStart, zeroLineEnd, paintBrush);
             //верт. разметка по центру для координат
-            canvas.DrawLine(oneO, twoO, paintBrush);
+            canvas.DrawLine(axisTop, axisBottom, paintBrush);
             //0 по краям
-            canvas.DrawText("0", new SKPoint() { X = one.X + 2, Y = two.Y - 3 }, paint);
+            canvas.DrawText("0", new SKPoint() { X = zeroLineStart.X + 2, Y = zeroLineEnd.Y - 3 }, paint);
    
 
             // The right zone is drawn after the zero line and axis, so it covers them where they
             // overlap.
-            canvas.DrawRect(rectFrameRight, paintOption4);
+            canvas.DrawRect(rectFrameRight, paintRight);
 
             //лево начало
             //верх и низ меток
-            var leftOne = new SKPoint((float)15, (float)middle - 15);
+            var tickTop = new SKPoint(15, middle - 15);
             // A short tick 30 units tall centred on the zero line at x=15, which the arrowheads
             // below cap.
-            var leftTwo = new SKPoint((float)15, (float)middle + 15);
+            var tickBottom = new SKPoint(15, middle + 15);
             //черточки - метки
-            canvas.DrawLine(leftOne, leftTwo, paintBrush);
+            canvas.DrawLine(tickTop, tickBottom, paintBrush);
 
             //значения слева
             canvas.DrawText(leftPair.minVal.ToString(),
@@ -186,20 +186,20 @@ namespace IsoChecker.Helpers
             //рисуем стрелки
             var path = new SKPath();
             // Upward arrowhead: apex 18 units above the zero line, base 15 above and 6 wide.
-            path.MoveTo(15, (float)middle - 18);
-            path.LineTo(18, (float)(canvasview.Height / 2) - 15);
-            path.LineTo(12, (float)(canvasview.Height / 2) - 15);
-            path.LineTo(15, (float)(canvasview.Height / 2) - 18);
+            path.MoveTo(15, middle - 18);
+            path.LineTo(18, middle - 15);
+            path.LineTo(12, middle - 15);
+            path.LineTo(15, middle - 18);
             path.Close();
 
            
             var pathDown = new SKPath();
             // Downward arrowhead mirrored below the zero line; both are outlined because
             // paintBrush strokes.
-            pathDown.MoveTo(15, (float)(canvasview.Height / 2) + 18);
-            pathDown.LineTo(18, (float)(canvasview.Height / 2) + 15);
-            pathDown.LineTo(12, (float)(canvasview.Height / 2) + 15);
-            pathDown.LineTo(15, (float)(canvasview.Height / 2) + 18);
+            pathDown.MoveTo(15, middle + 18);
+            pathDown.LineTo(18, middle + 15);
+            pathDown.LineTo(12, middle + 15);
+            pathDown.LineTo(15, middle + 18);
             pathDown.Close();
 
             canvas.DrawPath(pathDown, paintBrush);
@@ -222,7 +222,7 @@ namespace IsoChecker.Helpers
             }
 
             // The shaders, paints and paths hold native memory, so they are released once drawn.
-            foreach (var drawn in new IDisposable[] { shaderOption1, shaderOption2, shaderOption3, shaderOption4, shaderOption5, paintOption3, paintOption4, paint, paintBrush, path, pathDown })
+            foreach (var drawn in new IDisposable[] { stripesLeft, noise, fillLeft, stripesRight, fillRight, paintLeft, paintRight, paint, paintBrush, path, pathDown })
                 drawn.Dispose();
 
             // The canvas is returned with its scale and rotation still applied.
