@@ -18,10 +18,10 @@ namespace IsoChecker.Helpers
             canvas.Scale(scale);
             // -999 marks an edge not yet placed; an edge pinned by the largest-value branches
             // below keeps its value and skips the proportional placement.
-            var top = -999f;
-            var bottom = -999f;
-            var topRight = -999f;
-            var bottomRight = -999f;
+            var lowerEdgeLeft = -999f;
+            var upperEdgeLeft = -999f;
+            var lowerEdgeRight = -999f;
+            var upperEdgeRight = -999f;
             //заливаем фон
             canvas.Clear(SKColor.Parse("#E2DCD0"));
 
@@ -36,42 +36,42 @@ namespace IsoChecker.Helpers
                 maxWidth = leftPair.minVal;
                 // The extreme value is pinned to a canvas edge: negative goes to the bottom
                 // (canvasHeight), otherwise to the top (0).
-                top = leftPair.minVal < 0 ? (float)canvasHeight : 0;
+                lowerEdgeLeft = leftPair.minVal < 0 ? (float)canvasHeight : 0;
             }
 
             if (IsoUtils.IsMaximum(leftPair.maxVal, leftPair.minVal, rightPair.minVal, rightPair.maxVal))
             {
                 maxWidth = leftPair.maxVal;
-                bottom = leftPair.maxVal < 0 ? (float)canvasHeight : 0;
+                upperEdgeLeft = leftPair.maxVal < 0 ? (float)canvasHeight : 0;
             }
 
             if (IsoUtils.IsMaximum(rightPair.minVal, leftPair.maxVal, leftPair.minVal, rightPair.maxVal))
             {
                 maxWidth = rightPair.minVal;
-                topRight = rightPair.minVal < 0 ? (float)canvasHeight : 0;
+                lowerEdgeRight = rightPair.minVal < 0 ? (float)canvasHeight : 0;
             }
 
             if (IsoUtils.IsMaximum(rightPair.maxVal, leftPair.maxVal, leftPair.minVal, rightPair.minVal))
             {
                 maxWidth = rightPair.maxVal;
-                bottomRight = rightPair.maxVal < 0 ? (float)canvasHeight : 0;
+                upperEdgeRight = rightPair.maxVal < 0 ? (float)canvasHeight : 0;
             }
             // Only the magnitude is used as the scale; a largest deviation of -25 gives maxWidth
             // 25.
             maxWidth = Math.Abs(maxWidth);
 
             //если значение вообще не заполнено - надо установить 0 позиции 
-            if (top == -999) top = IsoUtils.GetDisplayValue(leftPair.minVal, maxWidth, canvasview.Height / 2);
-            if (bottom == -999) bottom = IsoUtils.GetDisplayValue(leftPair.maxVal, maxWidth, canvasview.Height / 2);
-            if (topRight == -999) topRight = IsoUtils.GetDisplayValue(rightPair.minVal, maxWidth, canvasview.Height / 2);
-            if (bottomRight == -999) bottomRight = IsoUtils.GetDisplayValue(rightPair.maxVal, maxWidth, canvasview.Height / 2);
+            if (lowerEdgeLeft == -999) lowerEdgeLeft = IsoUtils.GetDisplayValue(leftPair.minVal, maxWidth, canvasview.Height / 2);
+            if (upperEdgeLeft == -999) upperEdgeLeft = IsoUtils.GetDisplayValue(leftPair.maxVal, maxWidth, canvasview.Height / 2);
+            if (lowerEdgeRight == -999) lowerEdgeRight = IsoUtils.GetDisplayValue(rightPair.minVal, maxWidth, canvasview.Height / 2);
+            if (upperEdgeRight == -999) upperEdgeRight = IsoUtils.GetDisplayValue(rightPair.maxVal, maxWidth, canvasview.Height / 2);
 
             //рамочка для левой стороны
-            var rectFrame = SKRect.Create(55, bottom, 30, top - bottom);
+            var rectFrameLeft = SKRect.Create(55, upperEdgeLeft, 30, lowerEdgeLeft - upperEdgeLeft);
 
             //градиент
           
-            var color = new SKColor[]
+            var colorLeft = new SKColor[]
                 {
                    new SKColor(255,255,255),new SKColor(85, 27,140),new SKColor(255,255,255),new SKColor(85, 27,140),
                    new SKColor(255,255,255),new SKColor(85, 27,140),new SKColor(255,255,255),new SKColor(85, 27,140),
@@ -83,7 +83,7 @@ namespace IsoChecker.Helpers
 
             // The repeating stripe colours are combined with noise in CreateCompose to give the
             // patterned fill of the left zone.
-            SKShader stripesLeft = SKShader.CreateLinearGradient(new SKPoint(128, 128), new SKPoint(150, 150), color, null, SKShaderTileMode.Repeat);
+            SKShader stripesLeft = SKShader.CreateLinearGradient(new SKPoint(128, 128), new SKPoint(150, 150), colorLeft, null, SKShaderTileMode.Repeat);
 
             // generate the Perlin noise
             SKShader noise = SKShader.CreatePerlinNoiseTurbulence(0, 0, 4, 0);
@@ -116,7 +116,7 @@ namespace IsoChecker.Helpers
             };
 
             //рамочка для правой стороны
-            var rectFrameRight = SKRect.Create(95,bottomRight, 30, topRight - bottomRight);
+            var rectFrameRight = SKRect.Create(95,upperEdgeRight, 30, lowerEdgeRight - upperEdgeRight);
 
             //настройка кисточки
             var paint = new SKPaint()
@@ -143,7 +143,7 @@ namespace IsoChecker.Helpers
             var axisBottom = new SKPoint(25, middle * 2);
 
             //рисуем рамочки 
-            canvas.DrawRect(rectFrame, paintLeft);
+            canvas.DrawRect(rectFrameLeft, paintLeft);
             //разметка между правыми и левыми значениями
             canvas.DrawLine(zeroLineStart, zeroLineEnd, paintBrush);
             //верт. разметка по центру для координат
@@ -167,20 +167,20 @@ namespace IsoChecker.Helpers
 
             //значения слева
             canvas.DrawText(leftPair.minVal.ToString(),
-                new SKPoint() { X = 36, Y = top + 10 > canvasview.Height ? top - 10 : top + 10 }, paint);
+                new SKPoint() { X = 36, Y = lowerEdgeLeft + 10 > canvasview.Height ? lowerEdgeLeft - 10 : lowerEdgeLeft + 10 }, paint);
 
             // Labels sit 10 units below their edge, or 10 above when that would run past the
             // bottom of the view.
             canvas.DrawText(leftPair.maxVal.ToString(),
-                new SKPoint() { X = 36, Y = bottom + 10 > canvasview.Height ? bottom - 10 : bottom + 10 }, paint);
+                new SKPoint() { X = 36, Y = upperEdgeLeft + 10 > canvasview.Height ? upperEdgeLeft - 10 : upperEdgeLeft + 10 }, paint);
 
             //значения справа
             canvas.DrawText(rightPair.minVal.ToString(),
-                new SKPoint() { X = 130, Y = topRight + 10 > canvasview.Height ? topRight - 10 : topRight + 10 }, paint);
+                new SKPoint() { X = 130, Y = lowerEdgeRight + 10 > canvasview.Height ? lowerEdgeRight - 10 : lowerEdgeRight + 10 }, paint);
 
             // Right labels at x=130 stay clear of the right bar, which spans 95 to 125.
             canvas.DrawText(rightPair.maxVal.ToString(),
-                new SKPoint() { X = 130, Y = bottomRight + 10 > canvasview.Height ? bottomRight - 10 : bottomRight + 10 }, paint);
+                new SKPoint() { X = 130, Y = upperEdgeRight + 10 > canvasview.Height ? upperEdgeRight - 10 : upperEdgeRight + 10 }, paint);
 
 
             //рисуем стрелки
