@@ -91,7 +91,7 @@ namespace IsoChecker
 			Message.Text = message;
 			Message.HorizontalTextAlignment = TextAlignment.Center;
 			MessageGrid.IsVisible = true;
-			MessageGrid.BackgroundColor = error ? Color.FromHex("#FE5F55") : Color.FromHex("#88ABFF");
+			MessageGrid.BackgroundColor = error ? Color.FromHex("#FE5F55") : BlueColor;
 		}
 
 		private void hideMessage()
@@ -258,7 +258,7 @@ namespace IsoChecker
 				canvasview.InvalidateSurface();
 				ValuesGrid.IsVisible = true;
 				string type = string.Empty;
-				string forWhat = string.Empty;
+				string basisSystem = string.Empty;
 				string isPreferable = string.Empty;
 				// The fit type is decided from the label texts set above, not from the numbers.
 				// Changing the translated MaxClearance, MinInterference and similar strings, or
@@ -279,22 +279,22 @@ namespace IsoChecker
 				}
 
 				// The hole-basis system needs hole H and the shaft-basis system needs shaft h.
-				// When both are present the result is "both". When neither is present forWhat
+				// When both are present the result is "both". When neither is present basisSystem
 				// stays empty and the combination is reported as non-ISO.
 				if (letterPickerLeftString == "H")
 				{
 					if (letterPickerRightString == "h")
 					{
-						forWhat = "both";
+						basisSystem = "both";
 					}
 					else
 					{
-						forWhat = IsoResources.Hole;
+						basisSystem = IsoResources.Hole;
 					}
 				}
 				else if (letterPickerRightString == "h")
 				{
-					forWhat = IsoResources.Shaft;
+					basisSystem = IsoResources.Shaft;
 				}
 
 				// Grades outside 5 to 11 are reported as not a standard fit. int.Parse throws if
@@ -304,11 +304,11 @@ namespace IsoChecker
 				{
 					showMessage(IsoResources.NotIsoFit, error: true);
 				}
-				else if (string.IsNullOrEmpty(forWhat))
+				else if (string.IsNullOrEmpty(basisSystem))
 				{
 					showMessage(IsoResources.NotIsoFit, error: true);
 				}
-				else if (forWhat == "both")
+				else if (basisSystem == "both")
 				{
 					isPreferable = checkIsPreferable() ? IsoResources.PreferableIso : string.Empty;
 					showMessage(string.Format(IsoResources.Egal, isPreferable));
@@ -316,7 +316,7 @@ namespace IsoChecker
 				else
 				{
 					isPreferable = checkIsPreferable() ? IsoResources.PreferableIso : string.Empty;
-					showMessage(string.Format(IsoResources.Returns, type, forWhat, isPreferable));
+					showMessage(string.Format(IsoResources.Returns, type, basisSystem, isPreferable));
 				}
 				ResultsGrid.IsVisible = true;
 			}
@@ -333,10 +333,10 @@ namespace IsoChecker
 			// PreferableIso maps a hole class such as "H7" to the shaft classes that form a
 			// preferred fit with it. The comparison ignores case, so "H7" and "h7" would match the
 			// same key.
-			var dataByFirstElement = IsoUtils.PreferableIso.Where(i => i.Key.Equals(letterPickerLeftString + numberPickerLeftString, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
-			if (dataByFirstElement.Key != null && dataByFirstElement.Value != null && dataByFirstElement.Value.Count > 0)
+			var holeClassEntry = IsoUtils.PreferableIso.Where(i => i.Key.Equals(letterPickerLeftString + numberPickerLeftString, StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
+			if (holeClassEntry.Key != null && holeClassEntry.Value != null && holeClassEntry.Value.Count > 0)
 			{
-				if (dataByFirstElement.Value.Any(l => l.Equals(letterPickerRightString + numberPickerRightString, StringComparison.InvariantCultureIgnoreCase)))
+				if (holeClassEntry.Value.Any(l => l.Equals(letterPickerRightString + numberPickerRightString, StringComparison.InvariantCultureIgnoreCase)))
 				{
 					return true;
 				}
