@@ -35,9 +35,6 @@ namespace IsoChecker
             _culture = culture ?? CrossMultilingual.Current.DeviceCultureInfo;
             IsoResources.Culture = _culture;
 
-            // CreateRoot replaces the static RootPage and NavigationPage on each call, so MainPage
-            // and the statics always refer to the tree from the last call.
-            CreateRoot();
             MainPage = CreateRoot();
         }
 
