@@ -184,7 +184,7 @@ namespace IsoChecker
 		{
 			clearDisplayData();
 			decimal maxClearance = 0;
-			decimal maxInterference = 0;
+			decimal minClearance = 0;
 			if (leftPair != null && rightPair != null)
 			{
 				// Pair deviations are in μm, so dividing by 1000 gives mm. Adding the nominal size
@@ -209,8 +209,8 @@ namespace IsoChecker
 				{
 					// Hole lower deviation minus shaft upper deviation, in μm. For H7/g6 at 20 mm
 					// this is 0 - (-7) = 7 μm. A negative value means the parts overlap.
-					maxInterference = leftPair.minVal - rightPair.maxVal;
-					Min.Text = formatString(maxInterference, "μm");
+					minClearance = leftPair.minVal - rightPair.maxVal;
+					Min.Text = formatString(minClearance, "μm");
 				}
 				if (!string.IsNullOrEmpty(Min.Text) && !string.IsNullOrEmpty(Max.Text))
 				{
@@ -218,9 +218,9 @@ namespace IsoChecker
 					// When both extremes are negative the fit is pure interference, and the larger
 					// magnitude is the maximum interference. That is why the labels swap depending
 					// on which absolute value wins.
-					if (maxClearance < 0 && maxInterference < 0)
+					if (maxClearance < 0 && minClearance < 0)
 					{
-						if (Math.Abs(maxClearance) > Math.Abs(maxInterference))
+						if (Math.Abs(maxClearance) > Math.Abs(minClearance))
 						{
 							MaxClear.Text = IsoResources.MaxInterference;
 							MinClear.Text = IsoResources.MinInterference;
@@ -231,7 +231,7 @@ namespace IsoChecker
 							MinClear.Text = IsoResources.MaxInterference;
 						}
 					}
-					else if (maxClearance >= 0 && maxInterference < 0)
+					else if (maxClearance >= 0 && minClearance < 0)
 					{
 						MaxClear.Text = IsoResources.MaxClearance;
 						MinClear.Text = IsoResources.MaxInterference;
@@ -240,19 +240,19 @@ namespace IsoChecker
 					else
 					{
 						MaxClear.Text = maxClearance >= 0 ? IsoResources.MaxClearance : IsoResources.MaxInterference;
-						MinClear.Text = maxInterference >= 0 ? IsoResources.MinClareance : IsoResources.MinInterference;
+						MinClear.Text = minClearance >= 0 ? IsoResources.MinClareance : IsoResources.MinInterference;
 					}
 
 					// With both extremes negative the allowance is taken as a magnitude so it
 					// shows as positive. Otherwise the signed difference is shown, which is
 					// already positive when clearance exceeds interference.
-					if (maxClearance < 0 && maxInterference < 0)
+					if (maxClearance < 0 && minClearance < 0)
 					{
-						Allow.Text = formatString(Math.Abs(maxClearance - maxInterference), "μm");
+						Allow.Text = formatString(Math.Abs(maxClearance - minClearance), "μm");
 					}
 					else
 					{
-						Allow.Text = formatString(maxClearance - maxInterference, "μm");
+						Allow.Text = formatString(maxClearance - minClearance, "μm");
 					}
 				}
 				canvasview.InvalidateSurface();
