@@ -197,20 +197,20 @@ namespace IsoChecker
             return null;
         }
 
-        public static List<string> GetSizes(string letter)
+        public static List<string> GetGrades(string letter)
         {
-            var sizes = new List<string>();
+            var grades = new List<string>();
 
             var values = GetValuesFromXml().Where(i => i.Letter.Equals(letter));
 
             foreach (var value in values)
-                sizes.Add(value.Number);
+                grades.Add(value.Number);
 
             // Numeric grades sort by their number, so "10" comes after "9"; entries that do not
             // parse go last and keep their order among themselves.
-            sizes = sizes.OrderBy(i => int.TryParse(i, out var number) ? number : int.MaxValue).ToList();
+            grades = grades.OrderBy(i => int.TryParse(i, out var number) ? number : int.MaxValue).ToList();
 
-            return sizes;
+            return grades;
         }
 
         /// <summary>

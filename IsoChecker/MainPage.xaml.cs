@@ -37,8 +37,8 @@ namespace IsoChecker
 			letterPickerRight.SelectedItem = IsoUtils.PickerRightLetter;
 			numberPickerLeft.SelectedItem = IsoUtils.PickerLeftNumeric;
 			numberPickerRight.SelectedItem = IsoUtils.PickerRightNumeric;
-			fillPicker(numberPickerRight, IsoUtils.GetSizes(letterPickerRightString), numberPickerRightString);
-			fillPicker(numberPickerLeft, IsoUtils.GetSizes(letterPickerLeftString), numberPickerLeftString);
+			fillPicker(numberPickerRight, IsoUtils.GetGrades(letterPickerRightString), numberPickerRightString);
+			fillPicker(numberPickerLeft, IsoUtils.GetGrades(letterPickerLeftString), numberPickerLeftString);
 		}
 
 		void Entry_TextChanged(object sender, TextChangedEventArgs e)
@@ -58,7 +58,7 @@ namespace IsoChecker
 
 			letterPickerLeftString = letterPickerLeft.Items[letterPickerLeft.SelectedIndex];
 			IsoUtils.PickerLeftLetter = letterPickerLeftString;
-			fillPicker(numberPickerLeft, IsoUtils.GetSizes(letterPickerLeftString), numberPickerLeftString);
+			fillPicker(numberPickerLeft, IsoUtils.GetGrades(letterPickerLeftString), numberPickerLeftString);
 			// A letter without the previous grade leaves no grade selected, so the old results go.
 			if (numberPickerLeft.SelectedIndex < 0)
 			{
@@ -121,7 +121,7 @@ namespace IsoChecker
 		{
 			letterPickerRightString = letterPickerRight.Items[letterPickerRight.SelectedIndex];
 			IsoUtils.PickerRightLetter = letterPickerRightString;
-			fillPicker(numberPickerRight, IsoUtils.GetSizes(letterPickerRightString), numberPickerRightString);
+			fillPicker(numberPickerRight, IsoUtils.GetGrades(letterPickerRightString), numberPickerRightString);
 			// A letter without the previous grade leaves no grade selected, so the old results go.
 			if (numberPickerRight.SelectedIndex < 0)
 			{
